@@ -7,7 +7,6 @@ using Ixlelin.Framework;
 using Ixlelin.Framework.Util;
 using Ixlelin.Framework.UI;
 using Ixlelin.Framework.Business;
-using Ixlelin.Entity.UCL;
 using Dot.StreamObject;
 
 namespace Ixlelin.UserPanel
@@ -111,8 +110,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02122AV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "SALES_CODE";
                     _UID02122AV.ZZPanels["UID02122A", "lookup"] = _UID02122AV.ZZLookup;
-                    // Here the panel column slot gets the lookup text, not a column name.
-                    _UID02122AV.ZZPanels["UID02122A", "column"] =  _UID02122AV.ZZLookup;
+                    _UID02122AV.ZZPanels["UID02122A", "column"] =  _UID02122AV.ZZWebOption;
                 }
             }
             //Pickup

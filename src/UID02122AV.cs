@@ -359,11 +359,11 @@ namespace Ixlelin.UserPanel
                 {
                     objComponent = new WebDateBox();
                 }
-                else if (objZZData.getValue("CDF_CODE") == "L")
+                else if (objZZData.getValue("CDF_TP_CODE") == "L")
                 {
                     objComponent = new WebCheckBox();
                 }
-                else if (objZZData.getValue("CDF_CODE") == "N")
+                else if (objZZData.getValue("CDF_TP_CODE") == "N")
                 {
                     objComponent = new WebFloatBox();
                 }

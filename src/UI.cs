@@ -457,7 +457,7 @@ namespace Ixlelin.Framework.UI
         private const string Script = "function XEvent(a,s,o){var f=document.forms[0];"
             + "if(a=='DEFAULT')f.querySelectorAll('.xf').forEach(function(e){if(e.type=='checkbox')e.checked=false;else e.value=''});"
             + "f.ZZEventArgs.value=a;f.ZZEventStatus.value=s;f.ZZEventOpts.value=o;f.submit()}"
-            + "function RefreshData(d,a,x){XEvent(a+':'+d,document.forms[0].ZZVIEW_STATUS_CODE.value,'')}";
+            + "function RefreshData(d,a,x){var f=document.forms[0];if(!f[x].readOnly)XEvent(a+':'+d,f.ZZVIEW_STATUS_CODE.value,'')}";
 
         private WebPanels _Panels = new WebPanels();
         private WebLookup _Lookup;
@@ -520,14 +520,9 @@ namespace Ixlelin.Framework.UI
                 w.Write("<div class=\"msg\">{0}</div>", AComponent.H(Caption("lbl_" + e.Name) + ": " + Caption("lbl_" + e.Logistic) + " " + e.Refx));
             w.Write("<table>");
             bool bRow = false;
-            foreach (AComponent c in _Form.Objects.OrderBy(c => c.Index).Concat(_Form.AuthObjects))
+            foreach (AComponent c in _Form.Objects.OrderBy(c => c.Index).Concat(_Form.AuthObjects).Where(c => c.STATUS_CODE != "HIDDEN"))
             {
                 c.Trans = Trans;
-                if (c.STATUS_CODE == "HIDDEN")
-                {
-                    c.Render(w, vs);
-                    continue;
-                }
                 if (c.NEW_LINE || !bRow) w.Write(bRow ? "</tr><tr>" : "<tr>");
                 bRow = true;
                 w.Write("<td>{0}{1}</td><td>", AComponent.H(c.Caption), c.Compulsory ? " *" : "");
@@ -535,6 +530,7 @@ namespace Ixlelin.Framework.UI
                 w.Write("</td>");
             }
             w.Write(bRow ? "</tr></table>" : "</table>");
+            foreach (AComponent c in _Form.Objects.Where(c => c.STATUS_CODE == "HIDDEN")) c.Render(w, vs);
             if (_Grid != null) _Grid.Render(w, vs);
             w.Write("</form></body></html>");
         }

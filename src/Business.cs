@@ -269,7 +269,6 @@ namespace Ixlelin.Framework.Business
 
         public object this[string name]
         {
-            get { return _Row[name]; }
             set { _Row[name] = value; }
         }
 

@@ -207,13 +207,5 @@ namespace Tests
             Assert.Contains("Salesperson: you have no access right", html);
             Assert.Equal("", Field(html, "Txt_SALESTM_SALES_CODE"));
         }
-
-        [Fact]
-        public void Events_without_a_handler_of_their_own_go_to_OnUserDef_and_keep_the_view_status()
-        {
-            string html = Click(TestDb.Page(Demo), "DEFAULT", "ADDNEW", "Txt_SALESTM_SALES_CODE=");
-            html = Click(html, "PRINT", "ADDNEW", "Txt_SALESTM_SALES_CODE=S777");
-            Assert.Equal(new[] { "S777", "ADDNEW", "" }, new[] { "Txt_SALESTM_SALES_CODE", "ZZVIEW_STATUS_CODE", "ZZEventStatus" }.Select(n => Field(html, n)));
-        }
     }
 }

@@ -96,6 +96,7 @@ namespace Ixlelin.Framework.Business
 
         public void AccessCondition(Condition objCondition)
         {
+            if (ACCESS_AUTH.getValue("TABLE_NAME") != TABLE_NAME) DataAccessRight();
             if (ACCESS_AUTH.Count > 0) objCondition.LessThan("ZSECURITY_RIGHT", ACCESS_AUTH.getInteger("SECURITY_RIGHT") + 1);
         }
 

@@ -56,7 +56,7 @@ namespace Dot.StreamObject
         public void Close()
         {
             if (_Connection == null) return;
-            _Transaction.Dispose();
+            _Transaction?.Dispose();
             _Connection.Close();
             _Connection = null;
             _Transaction = null;

@@ -62,6 +62,7 @@ namespace Ixlelin.UserPanel
 				objCondition.Equals("SALES_TERM",_Entity.SALES_TERM);
 				_DataPermission.TABLE_NAME = "SALTERM";
 				_DataPermission.AccessCondition(objCondition);
+				_DataPermission.TABLE_NAME = "SALESTM";
 				objEntityContainer = Trans.RetrieveEntitys(objRetrieveEntity);
 				if (objEntityContainer.Count == 0) {
 					_Entity.Exceptions.Add(new LogisticException("SALES_TERM","DataNotFd",_Entity.SALES_TERM));
@@ -135,7 +136,7 @@ namespace Ixlelin.UserPanel
 			
 			objQueryRows = new QueryRows(Trans);
 			objQueryRows.CommandText = ozZZQLite.SQLStatement;
-			objQueryRows.Top = 10;
+			objQueryRows.Top = objEventArgs.Top + 1;
 			objQueryRows.Open(); 
 
 			Wxf objWXF = new Wxf();

@@ -372,7 +372,7 @@ namespace Ixlelin.UserPanel
             {
                 // Runs even after a commit or a rollback, so every request releases its
                 // connection.
-                base.Trans.Close();
+                if (base.Trans != null) base.Trans.Close();
 
                 Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "Finally");
             }

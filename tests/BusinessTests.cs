@@ -83,6 +83,8 @@ namespace Tests
             Assert.Equal("Unproven", Retrieve("", "S090").DATA_STATUS_CODE);
             Assert.Equal("S016", Retrieve("LAST").SALES_CODE);
             Assert.Equal(new[] { "SALES_CODE:DataNotFd" }, Errors(TestDb.Job(m => m.Update(Sales("S090", "Open")))));
+            TestDb.Exec("INSERT INTO SALTERM (SALES_TERM, ZSECURITY_RIGHT) VALUES ('T90', 90)");
+            Assert.Equal(new[] { "SALES_CODE:DataNotFd" }, Errors(TestDb.Job(m => m.Update(Sales("S090", "Open", "T90")))));
             Assert.Equal(new[] { "SALES_CODE:DataNotFd" }, Errors(TestDb.Job(m => m.Delete(Sales("S090", "")))));
             Assert.Equal("Secret", TestDb.Value("SELECT SALES_NAME01 FROM SALESTM WHERE SALES_CODE = 'S090'"));
         }
@@ -144,6 +146,7 @@ namespace Tests
             Assert.Equal(new[] { "S005", "S006", "S011", "S012", "S016" }, w.Rows.Select(r => (string)r["SALES_CODE"]));
             Assert.Equal(new UID02122AE { SALES_CODE = "S005" }.PK_DATA, w.Rows[0]["PK_DATA"]);
             Assert.Equal(6, w.Columns.Count);
+            Assert.Equal(12, TestDb.Job(m => m.Search(new XEventArgs { Top = 11 }, new UID02122AE())).Wxf.Rows.Count);
         }
 
         [Fact]

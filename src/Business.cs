@@ -137,7 +137,7 @@ namespace Ixlelin.Framework.Business
 
         public string getDefault(string column, string value)
         {
-            return Util.Util.IsNullOrEmpty(value) ? Lookup(column) ?? value : value;
+            return string.IsNullOrEmpty(value) ? Lookup(column) ?? value : value;
         }
 
         public DateTime getDefault(string column, DateTime value)
@@ -195,7 +195,7 @@ namespace Ixlelin.Framework.Business
         /// </summary>
         public void AddXWhereClause(string kind, string columns, string text)
         {
-            if (Util.Util.IsNullOrEmpty(text) || Util.Util.IsNullOrEmpty(columns)) return;
+            if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(columns)) return;
             string[] oColumns = kind == "ZZLOOKUP_ANY_COLUMN" ? columns.Split(';') : new[] { columns };
             List<string> objOr = new List<string>();
             foreach (string c in oColumns.Where(c => c.Trim() != ""))
@@ -225,10 +225,6 @@ namespace Ixlelin.Framework.Business
         {
             PK_COLUMN_BIT = Trans.Keys(table).Contains(column);
         }
-    }
-
-    public class ZZHDKeyLib : BLogic
-    {
     }
 
     public class XOption : BLogic

@@ -49,13 +49,13 @@ namespace Ixlelin.UserPanel
 		public UID02122AE Verify(UID02122AE _Entity)
 		{
 			_Entity.SALES_CODE = _Entity.SALES_CODE.Trim();
-			if (Util.IsNullOrEmpty(_Entity.SALES_CODE)) {
+			if (String.IsNullOrEmpty(_Entity.SALES_CODE)) {
 				_Entity.Exceptions.Add(new LogisticException("SALES_CODE","DataMiss",""));
 			}
-			if (Util.IsNullOrEmpty(_Entity.SALES_NAME01)) {
+			if (String.IsNullOrEmpty(_Entity.SALES_NAME01)) {
 				_Entity.Exceptions.Add(new LogisticException("SALES_NAME01","DataMiss",""));
 			}
-			if (!Util.IsNullOrEmpty(_Entity.SALES_TERM)) {
+			if (!String.IsNullOrEmpty(_Entity.SALES_TERM)) {
 				objRetrieveEntity = new CriteriaRetrieve(typeof(SALTERMEntity));
 				objRetrieveEntity.Top = 1;
 				objCondition = objRetrieveEntity.NewCondition();
@@ -113,7 +113,7 @@ namespace Ixlelin.UserPanel
 		public UID02122AE Search(XEventArgs objEventArgs,UID02122AE _Entity)
 		{
 			ZZSQLStatement objZZSQLStatement;
-			ZZQLite ozZZQLite; 
+			ZZQLite oZZQLite; 
 			QueryRows objQueryRows;
 
 			if (_DocsPermission.AccessRight("UID02122A",ZZLOGON_ID,"ACCESS") == false) {
@@ -128,23 +128,22 @@ namespace Ixlelin.UserPanel
 			objZZSQLStatement.Restrict = objEventArgs.Top + 1;
 			objZZSQLStatement.Process("QID02122A");
 
-			ozZZQLite = objZZSQLStatement.oZZQLite; 
-			ozZZQLite.AddXWhereClause("",objEventArgs.Data["T1"],objEventArgs.Data["V1"]);
-			ozZZQLite.AddXWhereClause("",objEventArgs.Data["T2"],objEventArgs.Data["V2"]);
-			ozZZQLite.AddXWhereClause("",objEventArgs.Data["T3"],objEventArgs.Data["V3"]);
-			ozZZQLite.Make();
+			oZZQLite = objZZSQLStatement.oZZQLite; 
+			oZZQLite.AddXWhereClause("",objEventArgs.Data["T1"],objEventArgs.Data["V1"]);
+			oZZQLite.AddXWhereClause("",objEventArgs.Data["T2"],objEventArgs.Data["V2"]);
+			oZZQLite.AddXWhereClause("",objEventArgs.Data["T3"],objEventArgs.Data["V3"]);
+			oZZQLite.Make();
 			
 			objQueryRows = new QueryRows(Trans);
-			objQueryRows.CommandText = ozZZQLite.SQLStatement;
+			objQueryRows.CommandText = oZZQLite.SQLStatement;
 			objQueryRows.Top = objEventArgs.Top + 1;
 			objQueryRows.Open(); 
 
 			Wxf objWXF = new Wxf();
 			
 			objWXF.XDeclareStart();
-			foreach (AttributeMapping objAttributeMapping in ozZZQLite.AttributeMappings) {
-				AttributeMapping oAttributeMapping = objAttributeMapping;
-				objWXF.XDeclare(oAttributeMapping);
+			foreach (AttributeMapping objAttributeMapping in oZZQLite.AttributeMappings) {
+				objWXF.XDeclare(objAttributeMapping);
 			}
 			objWXF.XDeclareFinal();
 			
@@ -157,14 +156,13 @@ namespace Ixlelin.UserPanel
 				STR_P_DATA = "";
 				objWXF.AddNew();
 				int iIndex = 0;
-				foreach (AttributeMapping objAttributeMapping in ozZZQLite.AttributeMappings) {
-					AttributeMapping oAttributeMapping = objAttributeMapping;
+				foreach (AttributeMapping objAttributeMapping in oZZQLite.AttributeMappings) {
 					object oValue = objQueryRows[iIndex];
-					objWXF[oAttributeMapping.Name] = oValue;
-					oZZCOLUMN.getDefault(oAttributeMapping.TableName,oAttributeMapping.ColumnName);
+					objWXF[objAttributeMapping.Name] = oValue;
+					oZZCOLUMN.getDefault(objAttributeMapping.TableName,objAttributeMapping.ColumnName);
 					if (oZZCOLUMN.PK_COLUMN_BIT == true) {
 						if (STR_P_DATA != ""){STR_P_DATA += "|";}
-						STR_P_DATA += Ixlelin.Framework.Util.ZZGeneral.Base64Encoder(oAttributeMapping.ColumnName + "=" + oValue);
+						STR_P_DATA += ZZGeneral.Base64Encoder(objAttributeMapping.ColumnName + "=" + oValue);
 					}
 					iIndex++;
 				}
@@ -297,7 +295,7 @@ namespace Ixlelin.UserPanel
 				}
 				return _Entity;
 			} else {
-				objEntity = (SALESTMEntity) objEntitys[0];
+				objEntity = objEntitys[0];
 				ZZTrace.IXLELIN_DEBUG_LOG = true;
 
 				_Entity.SALES_CODE = objEntity.SALES_CODE;
@@ -341,8 +339,6 @@ namespace Ixlelin.UserPanel
 			} 
 
 			objEntity = new SALESTMEntity();
-			ZZHDKeyLib oZZHDKey = new ZZHDKeyLib();
-			oZZHDKey.Trans = Trans;
 			
 			objEntity.SALES_CODE = _Entity.SALES_CODE;
 			Trans.RetrieveEntity(objEntity);

@@ -69,14 +69,6 @@ namespace Ixlelin.Framework.Util
         }
     }
 
-    public static class Util
-    {
-        public static bool IsNullOrEmpty(string value)
-        {
-            return string.IsNullOrEmpty(value);
-        }
-    }
-
     public static class ZZGeneral
     {
         public static string Base64Encoder(string text)

@@ -138,18 +138,18 @@ namespace Ixlelin.UserPanel
                 objUID02122AE.SALES_CODE = _UID02122AV.ZZPanels["UID02122A", "XSALES_CODE"];
             }
 
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE1 ");
+            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE1 ");
 
             UID02122AE objUID02122AEnt = _UID02122AM.Retrieves(_XEventArgs, objUID02122AE);
                         
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + objUID02122AEnt.DATA_STATUS_CODE);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + objUID02122AEnt.DATA_STATUS_CODE);
 
             foreach (LogisticException z in objUID02122AEnt.Exceptions)
-                Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + z.Name + " - " + z.Logistic + " - " + z.Refx);
+                ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + z.Name + " - " + z.Logistic + " - " + z.Refx);
 
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + objUID02122AEnt.Exceptions.Count);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + objUID02122AEnt.Exceptions.Count);
 
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, objUID02122AEnt.SALES_CODE);
+            ZZTrace.Debug(ZFILE_NAME, objUID02122AEnt.SALES_CODE);
 
             // Both branches apply the same "Verified" check. A failed retrieve leaves the
             // previously shown entity in the view.
@@ -210,12 +210,12 @@ namespace Ixlelin.UserPanel
             // The debug traces log the status and each exception first.
             UID02122AE objUID02122AEnt = _UID02122AM.Update(_UID02122AV.Entity);
             
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + objUID02122AEnt.DATA_STATUS_CODE);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + objUID02122AEnt.DATA_STATUS_CODE);
 
             foreach (LogisticException z in objUID02122AEnt.Exceptions)
-                Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + z.Name + " - " + z.Logistic + " - " + z.Refx);
+                ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + z.Name + " - " + z.Logistic + " - " + z.Refx);
 
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + objUID02122AEnt.Exceptions.Count);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + objUID02122AEnt.Exceptions.Count);
             
             if (objUID02122AEnt.Exceptions.Count == 0)
             {
@@ -244,12 +244,12 @@ namespace Ixlelin.UserPanel
             // The new record is committed and shown only when AddNew reports no exceptions.
             UID02122AE objUID02122AEnt = _UID02122AM.AddNew(_UID02122AV.Entity);
             
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + objUID02122AEnt.DATA_STATUS_CODE);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + objUID02122AEnt.DATA_STATUS_CODE);
 
             foreach (LogisticException z in objUID02122AEnt.Exceptions)
-                Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + z.Name + " - " + z.Logistic + " - " + z.Refx);
+                ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + z.Name + " - " + z.Logistic + " - " + z.Refx);
 
-            Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + objUID02122AEnt.Exceptions.Count);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + objUID02122AEnt.Exceptions.Count);
             
             
             if (objUID02122AEnt.Exceptions.Count == 0)
@@ -309,7 +309,7 @@ namespace Ixlelin.UserPanel
                 _UID02122AV.ZZVIEW_STATUS_CODE = _UID02122AV.ZZEventStatus;
                 _UID02122AV.ZZVIEW_STAGEU_CODE = _UID02122AV.ZZEventStage;
 
-                Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, cAction_Code + "," + cDefined_Code);
+                ZZTrace.Debug(ZFILE_NAME, cAction_Code + "," + cDefined_Code);
             }
 
             _UID02122AV.Exceptions = objUID02122AEnt.Exceptions;
@@ -338,13 +338,13 @@ namespace Ixlelin.UserPanel
                 
                 base.Process();
 
-                Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "Process");
+                ZZTrace.Debug(ZFILE_NAME, "Process");
                 
             }
             catch (LogisticException le)
             {
                 _UID02122AV.Exceptions.Add(le);
-                Dot.StreamObject.ZZTrace.Error(ZFILE_NAME, le);
+                ZZTrace.Error(ZFILE_NAME, le);
 
                 try
                 {
@@ -352,12 +352,12 @@ namespace Ixlelin.UserPanel
                 }
                 catch (Exception ex)
                 {
-                    Dot.StreamObject.ZZTrace.Error(ZFILE_NAME, ex);
+                    ZZTrace.Error(ZFILE_NAME, ex);
                 }
             }
             catch (Exception ex)
             {
-                Dot.StreamObject.ZZTrace.Error(ZFILE_NAME, ex);
+                ZZTrace.Error(ZFILE_NAME, ex);
 
                 try
                 {
@@ -374,7 +374,7 @@ namespace Ixlelin.UserPanel
                 // connection.
                 if (base.Trans != null) base.Trans.Close();
 
-                Dot.StreamObject.ZZTrace.Debug(ZFILE_NAME, "Finally");
+                ZZTrace.Debug(ZFILE_NAME, "Finally");
             }
             
         }
@@ -392,7 +392,6 @@ namespace Ixlelin.UserPanel
 
             _UID02122AV.OnInit(objHttpContext);
 			
-  			base.DbName                	= _UID02122AV.DbName;
 			base.DbName                	= _UID02122AV.DbName;
 			base.ZZEventArgs           	= _UID02122AV.ZZEventArgs;
 			base.ZZVIEW_STATUS_CODE    	= _UID02122AV.ZZVIEW_STATUS_CODE;

@@ -199,9 +199,9 @@ namespace Ixlelin.UserPanel
            
 
             //-----Option------
-            XOption objXAuth = new XOption();
-            objXAuth.UID_CODE = UID_CODE;
-            objXAuth.Trans = Trans;
+            XOption objXOption = new XOption();
+            objXOption.UID_CODE = UID_CODE;
+            objXOption.Trans = Trans;
             //----- Required And Depend -----
             XDepend objXDepend = new XDepend();
             objXDepend.UID_CODE = UID_CODE;
@@ -509,15 +509,15 @@ namespace Ixlelin.UserPanel
 
 
             //----- Base Toolbar BEGIN--------
-            dbToolbar objToobar = new dbToolbar();
-            objToobar.BTNS_CODE = "BASIC;";
-            objToobar.UID_CODE = UID_CODE;
-            objToobar.Trans = Trans;
+            dbToolbar objToolbar = new dbToolbar();
+            objToolbar.BTNS_CODE = "BASIC;";
+            objToolbar.UID_CODE = UID_CODE;
+            objToolbar.Trans = Trans;
             // Buttons are enabled or disabled by the entity's data status, so the entity must be
             // filled before Render is called.
-            objToobar.DATA_STATUS_CODE = _UID02122AEntity.DATA_STATUS_CODE;
-            objToobar.Process();
-            objWebBTNS = objToobar.XWebBTNS;
+            objToolbar.DATA_STATUS_CODE = _UID02122AEntity.DATA_STATUS_CODE;
+            objToolbar.Process();
+            objWebBTNS = objToolbar.XWebBTNS;
             //-------------------FUNS----------------
 
             ZZBTNS objFUNS = new ZZBTNS();
@@ -527,9 +527,8 @@ namespace Ixlelin.UserPanel
             objFUNS.Trans = Trans;
             objFUNS.DATA_STATUS_CODE = _UID02122AEntity.DATA_STATUS_CODE;
             objFUNS.Process();
-            if (objFUNS.BTNS != null) { }
 
-            //User Toobar
+            //User Toolbar
             ZZBTNS objPRINT = new ZZBTNS();
             // Print buttons also depend on the view stage, unlike the basic and function buttons.
             objPRINT.BTNS_CODE = "ADVANCE;UID02122A";
@@ -539,7 +538,6 @@ namespace Ixlelin.UserPanel
             objPRINT.Trans = Trans;
             objPRINT.DATA_STATUS_CODE = _UID02122AEntity.DATA_STATUS_CODE;
             objPRINT.Process();
-            if (objPRINT.BTNS != null) { }
 
             // Only the basic toolbar buttons are handed to the window here.
             oWindow.AddToolBar(objWebBTNS);
